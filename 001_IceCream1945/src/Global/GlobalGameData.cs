@@ -1,0 +1,50 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Media;
+
+namespace IceCream1945.Global
+{
+    /// <summary>
+    /// Paths are content asset names with no extension, resolved by the shared ContentManager.
+    /// </summary>
+    public class Sound
+    {
+        public static string ExplosionBomb = "IceCream1945Content\\Sounds\\ExplosionBomb";
+        public static string ExplosionHit = "IceCream1945Content\\Sounds\\ExplosionHit";
+        public static string Laser_Shoot_Player = "IceCream1945Content\\Sounds\\Laser_Shoot_Player";
+        public static string Laser_Shoot_Turret = "IceCream1945Content\\Sounds\\Laser_Shoot_Turret";
+        public static string Quick_Hit = "IceCream1945Content\\Sounds\\Quick_Hit";
+
+        /// <summary>
+        /// Loads through the ContentManager on each call and starts a new instance, so overlapping
+        /// plays of one effect can sound together; nothing plays when SoundOn is false.
+        /// </summary>
+        internal static void Play(string soundFileName)
+        {
+            if (GlobalGameData.SoundOn)
+            {
+                SoundEffect soundEffect = GlobalGameData.ContentManager.Load<SoundEffect>(soundFileName);
+                SoundEffectInstance soundEffectInstance = soundEffect.CreateInstance();
+                soundEffectInstance.Volume = GlobalGameData.SoundEffectVolume;
+                soundEffectInstance.Play();
+            }
+        }
+    }
+
+    public class Music
+    {
+        public static string Level1Music = "IceCream1945Content\\Music\\0-at-the-arcade";
+
+        internal static void Play(string songFileName)
+        {
+            if (GlobalGameData.MusicOn)
+            {
+                // MediaPlayer plays one song at a time, so this replaces any song already playing.
+                Song song =GlobalGameData.ContentManager.Load<Song>(songFileName);
+                Microsoft.Xna.Framework.Media.MediaPlayer.Volume = GlobalGameData.MusicVolume;
+                Microsoft.Xna.Framework.Media.MediaPlayer.Play(song);
+            }
+        }
+    }
+}

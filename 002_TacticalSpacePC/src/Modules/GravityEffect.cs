@@ -1,0 +1,57 @@
+using System;
+using IceCream;
+using Microsoft.Xna.Framework;
+using TacticalSpacePC.Components;
+
+namespace TacticalSpacePC.Modules
+{
+    /// <summary>
+    /// Shared code for the pull and push fields.
+    /// </summary>
+    public static class GravityEffect
+    {
+        /// <summary>
+        /// The cap applies to each axis on the positive side only; negative parts are not limited.
+        /// </summary>
+        private const float MAX_SPEED = 500f;
+
+        public static bool IsProjectileValidForGravityEffect(SceneItem si, Vector2 ownerPosition, float effectRadius)
+        {
+            if (si.FactionId != (int)CollisionManager.FactionTypes.PlayerProjectile &&
+                    si.FactionId != (int) CollisionManager.FactionTypes.EnemyProjectile)
+            {
+                // Only projectiles are affected; ships and planets are not moved.
+                return false;
+            }
+            //Find the distance
+            if ((ownerPosition - si.Position).Length() > effectRadius)
+            {
+                return false;
+            }
+            return true;
+        }
+
+        public static void ApplyGravityEffect(SceneItem si, Vector2 ownerPosition, VelocityComponent velocityCom, float effectRadius, 
+            float power)
+        {
+            Vector2 midPoint = si.Position;
+            Vector2 curPoint = ownerPosition;
+
+            Vector2 velocity = curPoint - midPoint;  // find vector V from P to C
+            float dist = velocity.Length();
+
+            //The closer the item is, the more the attraction
+            float speed = dist / effectRadius * power;  // The closer the catellite is to the center (that is, the smaller the distance), 
+                                                        // the faster. When the distance between P and C is equal to zero, 
+                                                        // the velocity can potentially reach infinity, 
+                                                        // but of course we will not exceed the maximum velocity allowed, 
+            velocity.Normalize(); // convert velocity into a unit vector 
+            Vector2 finalUnitvector = velocity * speed;        // multiply by the speed 
+            
+            var newVelocity=new Vector2(Math.Min(velocityCom.Velocity.X + finalUnitvector.X, MAX_SPEED),
+                Math.Min(velocityCom.Velocity.Y + finalUnitvector.Y, MAX_SPEED));
+            //Set it back
+            velocityCom.Velocity = newVelocity;
+        }
+    }
+}

@@ -5,6 +5,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using IceCream.SceneItems;
 using IceCream.Utility;
+using TacticalSpacePC.Components;
 using IceCream1945.Global;
 
 namespace IceCream1945.Components

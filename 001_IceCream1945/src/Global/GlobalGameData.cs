@@ -5,6 +5,17 @@ using Microsoft.Xna.Framework.Media;
 
 namespace IceCream1945.Global
 {
+    public class GlobalGameData
+    {
+        public static string ContentDirectoryName;
+        public static ContentManager ContentManager;
+        public static bool ShouldQuit;
+        public static bool SoundOn = true;
+        public static bool MusicOn = true;
+        public static float SoundEffectVolume = 1f;
+        public static float MusicVolume = 1f;
+    }
+
     /// <summary>
     /// Paths are content asset names with no extension, resolved by the shared ContentManager.
     /// </summary>

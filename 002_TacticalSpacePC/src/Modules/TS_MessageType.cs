@@ -1,0 +1,8 @@
+namespace TacticalSpacePC.Modules
+{
+    public enum TS_MessageType
+    {
+        EnemyDeath,
+        PlayerDeath
+    }
+}

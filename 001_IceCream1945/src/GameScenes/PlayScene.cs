@@ -13,7 +13,7 @@ namespace IceCream1945.GameScenes
     /// </summary>
     public class PlayScene : GameScene
     {
-        public const float ScrollSpeed = 40f;
+        private const float ScrollSpeed = 40f;
 
         public PlayScene(string sceneName)
             : base(sceneName)

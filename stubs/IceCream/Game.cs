@@ -13,7 +13,6 @@ namespace IceCream
 {
     public class Game : Microsoft.Xna.Framework.Game
     {
-        private readonly GraphicsDeviceManager _graphics;
         private SpriteBatch _spriteBatch;
         private Texture2D _blank;
 
@@ -21,7 +20,7 @@ namespace IceCream
 
         public Game()
         {
-            _graphics = new GraphicsDeviceManager(this);
+            new GraphicsDeviceManager(this);
             IceTimer.Now = 0;
         }
 

@@ -68,7 +68,6 @@ namespace IceCream
         {
             var copy = (SceneItem)MemberwiseClone();
             copy._components = new List<IceComponent>();
-            copy.SceneParent = null;
             foreach (IceComponent component in _components)
             {
                 var target = (IceComponent)Activator.CreateInstance(component.GetType());

@@ -31,7 +31,7 @@ namespace IceCream.Tests
     }
 
     /// <summary>
-    /// MainGame on the example's scenes, started as the example starts it and left through its own scene.
+    /// MainGame on the example's scenes, started by one frame of its own and left through its current scene.
     /// </summary>
     public class Game1945Run : MainGame
     {

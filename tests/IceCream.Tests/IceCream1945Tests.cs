@@ -198,6 +198,17 @@ namespace IceCream.Tests
             Assert.Equal(new Vector2(expectedX, expectedY), item.Position);
         }
 
+        [Fact]
+        public void AnotherItemsCustomBoundsLeaveAnItemsOwnAlone()
+        {
+            Sprite item = Bounded(OutOfBoundsAction.Prevent, 750, 100, 64, 64);
+            var other = new Sprite();
+            other.AddComponent(new BoundsComponent { btBoundsType = BoundsType.CustomBounds, Bounds = new Rectangle(0, 0, 100, 100) });
+            new IceScene().RegisterSceneItem(other);
+            item.GetComponent<BoundsComponent>().Update(0);
+            Assert.Equal(new Vector2(736, 100), item.Position);
+        }
+
         [Theory]
         [InlineData(100, -70, true, true)]
         [InlineData(100, -10, false, true)]

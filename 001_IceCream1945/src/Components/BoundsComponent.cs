@@ -26,10 +26,14 @@ namespace IceCream1945.Components
 
 
         /// <summary>
-        /// Static, so every instance shares one rectangle and the last to register sets it for all;
-        /// ResetScreenBounds overwrites it from the active camera.
+        /// The rectangle this instance checks against: its own Bounds, or the camera's.
         /// </summary>
-        private static Rectangle _screenBounds;
+        private Rectangle _screenBounds;
+
+        /// <summary>
+        /// Shared by every CameraBounds instance; ResetScreenBounds overwrites it from the active camera.
+        /// </summary>
+        private static Rectangle _cameraBounds;
         #endregion
 
         #region Events and Delegates
@@ -86,6 +90,10 @@ namespace IceCream1945.Components
 
         public override void Update(float elapsedTime)
         {
+            if (btBoundsType == BoundsType.CameraBounds)
+            {
+                _screenBounds = _cameraBounds;
+            }
             // The event fires every frame the sprite is partly outside, not just on the first
             // crossing.
             if (OutOfBounds())
@@ -160,7 +168,7 @@ namespace IceCream1945.Components
         public static void ResetScreenBounds()
         {
             // Uses the first active camera only; throws if the active scene has no camera.
-            _screenBounds = ((IceCream.SceneItem)IceCream.SceneManager.ActiveScene.ActiveCameras[0]).BoundingRect;
+            _cameraBounds = ((IceCream.SceneItem)IceCream.SceneManager.ActiveScene.ActiveCameras[0]).BoundingRect;
         }
         #endregion
 

@@ -154,6 +154,13 @@ namespace IceCream.Tests
                 Assert.Equal(speed + 2 * 0.05f, velocity.Velocity.Length(), 3);
                 Assert.Equal(-MathHelper.PiOver2, shot.Rotation, 4);
 
+                // A projectile at rest has no direction to be pushed along, and stays at rest.
+                var atRest = Scene.CreateCopy<Sprite>("Projectile");
+                atRest.Position = new Vector2(2000, 2000);
+                Scene.RegisterSceneItem(atRest);
+                game.Step();
+                Assert.Equal(Vector2.Zero, atRest.GetComponent<VelocityComponent>().Velocity);
+
                 // Off screen after about 1.25 s, removed 2 s later.
                 for (int frame = 0; frame < 125; frame++)
                 {

@@ -47,8 +47,8 @@ namespace TacticalSpacePC.Components
             {
                 //Force = force * duration
                 VelocityComponent vel = Owner.GetComponent<VelocityComponent>();
-                // Without a velocity there is no direction to push along.
-                if(null != vel)
+                // Without a velocity, or at rest, there is no direction to push along.
+                if(null != vel && vel.Velocity != Vector2.Zero)
                 {
                     var direction = vel.Velocity;
                     //Get the direction of the velocity component

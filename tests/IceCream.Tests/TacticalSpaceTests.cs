@@ -190,6 +190,14 @@ namespace IceCream.Tests
                 Assert.True(pulled.GetComponent<VelocityComponent>().Velocity.X < 0);
                 Assert.True(pushed.GetComponent<VelocityComponent>().Velocity.X > 0);
                 Assert.Equal(2, DrawingManager.Lines.Count);
+
+                // A copy of a well reaches as far as the well.
+                var sucking = new SuckingComponent();
+                var repulsion = new RepulsionComponent();
+                Item<Sprite>("BlackHole").GetComponent<SuckingComponent>().CopyValuesTo(sucking);
+                Item<Sprite>("Repulsor").GetComponent<RepulsionComponent>().CopyValuesTo(repulsion);
+                Assert.Equal(250, sucking.EffectRadius);
+                Assert.Equal(200, repulsion.EffectRadius);
             }
             TsGameData.DrawGravityLineDebug = false;
         }

@@ -49,8 +49,9 @@ namespace TacticalSpacePC.Components
             if (target is RepulsionComponent)
             {
                 var c = target as RepulsionComponent;
-                // Only the power is copied; the effect radius and aura are not.
+                // The aura is not copied; it belongs to the owner.
                 c.RepulsionPower = this.RepulsionPower;
+                c.EffectRadius = this.EffectRadius;
             }
         }
 

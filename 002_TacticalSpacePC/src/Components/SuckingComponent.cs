@@ -48,8 +48,9 @@ namespace TacticalSpacePC.Components
             if (target is SuckingComponent)
             {
                 var c = target as SuckingComponent;
-                // Only the power is copied; the effect radius and aura are not.
+                // The aura is not copied; it belongs to the owner.
                 c.SuckingPower = this.SuckingPower;
+                c.EffectRadius = this.EffectRadius;
             }
         }
 

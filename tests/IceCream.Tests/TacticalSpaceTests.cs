@@ -316,12 +316,11 @@ namespace IceCream.Tests
         }
 
         [Fact]
-        public void GravityCapsSpeedOnThePositiveSideOnly()
+        public void GravityCapsSpeedOnBothSides()
         {
             var velocity = VelocityComponent.Generate(490, -900);
             GravityEffect.ApplyGravityEffect(new Sprite(), new Vector2(100, -100), velocity, 200, 1000);
-            Assert.Equal(500, velocity.Velocity.X);
-            Assert.True(velocity.Velocity.Y < -1300);
+            Assert.Equal(new Vector2(500, -500), velocity.Velocity);
         }
 
         [Fact]

@@ -11,7 +11,7 @@ namespace TacticalSpacePC.Modules
     public static class GravityEffect
     {
         /// <summary>
-        /// The cap applies to each axis on the positive side only; negative parts are not limited.
+        /// The cap applies to each axis on both sides.
         /// </summary>
         private const float MAX_SPEED = 500f;
 
@@ -41,15 +41,15 @@ namespace TacticalSpacePC.Modules
             float dist = velocity.Length();
 
             //The closer the item is, the more the attraction
-            float speed = dist / effectRadius * power;  // The closer the catellite is to the center (that is, the smaller the distance), 
+            float speed = effectRadius / dist * power;  // The closer the catellite is to the center (that is, the smaller the distance), 
                                                         // the faster. When the distance between P and C is equal to zero, 
                                                         // the velocity can potentially reach infinity, 
                                                         // but of course we will not exceed the maximum velocity allowed, 
             velocity.Normalize(); // convert velocity into a unit vector 
             Vector2 finalUnitvector = velocity * speed;        // multiply by the speed 
             
-            var newVelocity=new Vector2(Math.Min(velocityCom.Velocity.X + finalUnitvector.X, MAX_SPEED),
-                Math.Min(velocityCom.Velocity.Y + finalUnitvector.Y, MAX_SPEED));
+            var newVelocity=new Vector2(MathHelper.Clamp(velocityCom.Velocity.X + finalUnitvector.X, -MAX_SPEED, MAX_SPEED),
+                MathHelper.Clamp(velocityCom.Velocity.Y + finalUnitvector.Y, -MAX_SPEED, MAX_SPEED));
             //Set it back
             velocityCom.Velocity = newVelocity;
         }

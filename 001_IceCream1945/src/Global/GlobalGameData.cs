@@ -28,17 +28,16 @@ namespace IceCream1945.Global
         public static string Quick_Hit = "IceCream1945Content\\Sounds\\Quick_Hit";
 
         /// <summary>
-        /// Loads through the ContentManager on each call and starts a new instance, so overlapping
-        /// plays of one effect can sound together; nothing plays when SoundOn is false.
+        /// Loads through the ContentManager on each call and plays it on a pooled instance, freed when
+        /// it ends, so overlapping plays of one effect can sound together; nothing plays when SoundOn
+        /// is false.
         /// </summary>
         internal static void Play(string soundFileName)
         {
             if (GlobalGameData.SoundOn)
             {
                 SoundEffect soundEffect = GlobalGameData.ContentManager.Load<SoundEffect>(soundFileName);
-                SoundEffectInstance soundEffectInstance = soundEffect.CreateInstance();
-                soundEffectInstance.Volume = GlobalGameData.SoundEffectVolume;
-                soundEffectInstance.Play();
+                soundEffect.Play(GlobalGameData.SoundEffectVolume, 0f, 0f);
             }
         }
     }

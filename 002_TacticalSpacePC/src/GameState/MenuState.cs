@@ -92,8 +92,8 @@ namespace TacticalSpacePC.GameState
             };
             CurrentScene.RegisterSceneItem(_shotsFiredTextItem);
 
-            var mainSPrite = CurrentScene.GetSceneItem<Sprite>("Background");
-            mainSPrite.Visible = true;
+            var mainSprite = CurrentScene.GetSceneItem<Sprite>("Background");
+            mainSprite.Visible = true;
         }
 
         private void InitMenuItems()
@@ -118,22 +118,18 @@ namespace TacticalSpacePC.GameState
 
         private void InitInput()
         {
-            int moveUp = 0;
-            Buttons[] gpMu = { Buttons.LeftThumbstickUp, Buttons.LeftThumbstickLeft };
+            Buttons[] gpMoveUp = { Buttons.LeftThumbstickUp, Buttons.LeftThumbstickLeft };
             // The final argument is the same for every command.
-            InputCore.RegisterCommand(moveUp, gpMu, new[] { Keys.Up, Keys.Left, Keys.W, Keys.A }, true);
+            InputCore.RegisterCommand((int)InputCommands.MovePrevious, gpMoveUp, new[] { Keys.Up, Keys.Left, Keys.W, Keys.A }, true);
 
-            int moveDown = 1;
-            Buttons[] gpDwn = { Buttons.LeftThumbstickDown, Buttons.LeftThumbstickRight };
-            InputCore.RegisterCommand(moveDown, gpDwn, new[] { Keys.Down, Keys.Right, Keys.S, Keys.D }, true);
+            Buttons[] gpMoveDown = { Buttons.LeftThumbstickDown, Buttons.LeftThumbstickRight };
+            InputCore.RegisterCommand((int)InputCommands.MoveNext, gpMoveDown, new[] { Keys.Down, Keys.Right, Keys.S, Keys.D }, true);
 
-            int select = 2;
             Buttons[] gpSelect = { Buttons.A, Buttons.RightTrigger };
-            InputCore.RegisterCommand(select, gpSelect, new[] { Keys.Space, Keys.Enter }, true);
+            InputCore.RegisterCommand((int)InputCommands.Select, gpSelect, new[] { Keys.Space, Keys.Enter }, true);
 
-            int quit = 3;
             Buttons[] gpBack = { Buttons.Start };
-            InputCore.RegisterCommand(quit, gpBack, new[] { Keys.Escape }, true);
+            InputCore.RegisterCommand((int)InputCommands.Quit, gpBack, new[] { Keys.Escape }, true);
 
             InputCore.InputCommandFired += InputCore_InputCommandFired;
         }

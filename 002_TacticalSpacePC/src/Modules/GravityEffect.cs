@@ -34,10 +34,7 @@ namespace TacticalSpacePC.Modules
         public static void ApplyGravityEffect(SceneItem si, Vector2 ownerPosition, VelocityComponent velocityCom, float effectRadius, 
             float power)
         {
-            Vector2 midPoint = si.Position;
-            Vector2 curPoint = ownerPosition;
-
-            Vector2 velocity = curPoint - midPoint;  // find vector V from P to C
+            Vector2 velocity = ownerPosition - si.Position;  // find vector V from P to C
             float dist = velocity.Length();
 
             //The closer the item is, the more the attraction
@@ -46,10 +43,10 @@ namespace TacticalSpacePC.Modules
                                                         // the velocity can potentially reach infinity, 
                                                         // but of course we will not exceed the maximum velocity allowed, 
             velocity.Normalize(); // convert velocity into a unit vector 
-            Vector2 finalUnitvector = velocity * speed;        // multiply by the speed 
+            Vector2 velocityChange = velocity * speed;        // multiply by the speed 
             
-            var newVelocity=new Vector2(MathHelper.Clamp(velocityCom.Velocity.X + finalUnitvector.X, -MAX_SPEED, MAX_SPEED),
-                MathHelper.Clamp(velocityCom.Velocity.Y + finalUnitvector.Y, -MAX_SPEED, MAX_SPEED));
+            var newVelocity=new Vector2(MathHelper.Clamp(velocityCom.Velocity.X + velocityChange.X, -MAX_SPEED, MAX_SPEED),
+                MathHelper.Clamp(velocityCom.Velocity.Y + velocityChange.Y, -MAX_SPEED, MAX_SPEED));
             //Set it back
             velocityCom.Velocity = newVelocity;
         }

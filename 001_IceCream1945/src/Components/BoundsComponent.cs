@@ -168,7 +168,7 @@ namespace IceCream1945.Components
         public static void ResetScreenBounds()
         {
             // Uses the first active camera only; throws if the active scene has no camera.
-            _cameraBounds = ((IceCream.SceneItem)IceCream.SceneManager.ActiveScene.ActiveCameras[0]).BoundingRect;
+            _cameraBounds = IceCream.SceneManager.ActiveScene.ActiveCameras[0].BoundingRect;
         }
         #endregion
 
